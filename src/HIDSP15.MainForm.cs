@@ -243,6 +243,8 @@ namespace HIDSP15
             warper = new CalibrationMapping();
             troubleDialg = new TroubleViewerForm();
             installationDialg = new TInstallForm();
+            installationDialg.pictureBoxdark.Click += new EventHandler(installpictureBoxdark_Click);
+            installationDialg.pictureBoxlight.Click += new EventHandler(installpictureBoxlight_Click);
 
             ManualMaskPointIndex = 1;
             Passflag = true;
@@ -819,7 +821,7 @@ namespace HIDSP15
                 // The value is read even after a timeout, so it may not come from a completed
                 // reply.
                 i = RequestStart.RequestValue();
-                textBoxMSG.Text = "HDMI3 >> :" + numeric_TH.Value.ToString();
+                textBoxMSG.Text = "HDMI3 >> :" + i.ToString();
                 thrSentHID.Abort();
             }
             return i;
