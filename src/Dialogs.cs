@@ -18,7 +18,8 @@ namespace HIDSP15
         public TroubleViewerForm()
         {
             FormBorderStyle = FormBorderStyle.None;
-            WindowState = FormWindowState.Maximized;
+            StartPosition = FormStartPosition.Manual;
+            Bounds = Screen.PrimaryScreen.Bounds;
             BackColor = Color.Black;
             ForeColor = Color.White;
             ShowInTaskbar = false;
