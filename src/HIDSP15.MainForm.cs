@@ -808,9 +808,9 @@ namespace HIDSP15
                 Worker RequestStart = new Worker(OpenHIDHandle);
                 Thread thrSentHID = new Thread(new ThreadStart(RequestStart.DoGetHDMI3Work));
                 thrSentHID.Start();
-                // This waits until the worker thread has actually started before the polling
-                // begins.
-                while (!thrSentHID.IsAlive) { }
+                // This waits until the worker thread has been started, not while it runs: a
+                // worker that has already finished is no longer alive.
+                while (thrSentHID.ThreadState == ThreadState.Unstarted) { }
                 byte reply = 0; int counter = 0;
                 while (reply != 0xFF)
                 {

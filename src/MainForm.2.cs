@@ -859,7 +859,7 @@ namespace HIDSP15
                 Thread workerThread = new Thread(workerObject.DoSetSourceWork);
                 workerThread.Start();
                 // Loop until worker thread activates.
-                while (!workerThread.IsAlive) ;
+                while (workerThread.ThreadState == ThreadState.Unstarted) ;
                 byte flag = 0;
                 int iTimeout = 0;
                 // Polls about every 1 ms, giving up after CmdTimeout polls. The value is shown

@@ -152,7 +152,6 @@ namespace HIDSP15
         {
             Thread thread = new Thread(work(obj));
             thread.Start();
-            while (!thread.IsAlive) ;
             int tick = 0;
             while (obj.RequestWait() != 255)
             {

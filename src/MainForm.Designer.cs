@@ -123,6 +123,7 @@ namespace HIDSP15
             this.pictureBox2.SizeMode = PictureBoxSizeMode.StretchImage;
             this.pictureBoxmin.BackColor = Color.DarkGray;
             this.pictureBoxSource.BackColor = Color.SteelBlue;
+            this.pictureBoxSource.Size = new Size(35, 24);
             this.pictureBoxclose.BackColor = Color.IndianRed;
             this.pictureBox2.Click += new System.EventHandler(this.aboutToolStripMenuItem_Click);
             this.pictureBoxmin.Click += new System.EventHandler(this.pictureBoxmin_Click);

@@ -265,7 +265,7 @@ namespace HIDSP15
 			Worker obj = new Worker(USBDevicePID);
             Thread thread = new Thread(new ThreadStart(obj.DoGetTouchorMouseModeWork));
             thread.Start();
-            while (!thread.IsAlive) ;
+            while (thread.ThreadState == ThreadState.Unstarted) ;
 
             byte Res = 0;
             // tick counts one-millisecond sleeps, so the stop comes after at least CmdTimeout
@@ -530,7 +530,7 @@ namespace HIDSP15
             Worker obj = new Worker(USBDevicePID);
             Thread thread = new Thread(new ThreadStart(obj.DoGetFWVersionWork));
             thread.Start();
-            while (!thread.IsAlive) ;
+            while (thread.ThreadState == ThreadState.Unstarted) ;
 
             byte Res = 0;
             // The wait loop runs until RequestWait returns 255 or about CmdTimeout one-millisecond
@@ -583,7 +583,7 @@ namespace HIDSP15
             Worker obj = new Worker(USBDevicePID);
             Thread thread = new Thread(new ThreadStart(obj.DoGetFWVersionWork));
             thread.Start();
-            while (!thread.IsAlive) ;
+            while (thread.ThreadState == ThreadState.Unstarted) ;
 
             byte Res = 0;
             int tick = 0;
