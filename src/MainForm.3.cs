@@ -426,7 +426,7 @@ namespace HIDSP15
 
         private void aboutToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            UserResetBoxOK(AboutStr, VerStr + " " + Application.ProductVersion + "\r\n" + GetFWVersion(), OKStr, CancelStr, false, Language);
+            UserResetBoxOK(AboutStr, VerStr + " " + GetType().Assembly.GetName().Version + "\r\n" + GetFWVersion(), OKStr, CancelStr, false, Language);
         }
 
         private void toolStripMenuItemExit_Click(object sender, EventArgs e)

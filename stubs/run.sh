@@ -3,6 +3,7 @@
 # Linux machine (under Xvfb where there is no display). Arguments go to the program:
 #   bash stubs/run.sh             the user page
 #   bash stubs/run.sh -engineer   with the engineering page
+# HIDSP15_BUILD_ONLY=1 builds and stops; HIDSP15_SKIP_BUILD=1 starts what was built.
 # The stand-in device is set by HIDSP15_STUB_DEVICE, HIDSP15_STUB_CORNERS, HIDSP15_STUB_TOUCH
 # and HIDSP15_STUB_LOG (see win32/win32.c).
 set -euo pipefail
@@ -16,6 +17,7 @@ if [ "${HIDSP15_SKIP_BUILD:-}" != 1 ]; then
     done
     mcs -target:library -nologo -out:"$out/System.Management.dll" "$root/stubs/System.Management/System.Management.cs"
 fi
+[ "${HIDSP15_BUILD_ONLY:-}" = 1 ] && exit 0
 export LD_LIBRARY_PATH="$root/stubs/win32${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}"
 export MONO_PATH="$out"
 # Windows always has a user culture; a bare Linux shell has none, so English stands in for it.

@@ -58,6 +58,7 @@ static uint8_t parameters[4] = { 150, 200, 120, 6 }, saved_parameters[4];
 static uint8_t region_gain[8192];
 static float calibration[9] = { 1, 0, 0, 0, 1, 0, 0, 0, 1 };
 static long touch_offset;
+static char touch_name[256];
 
 /* One open handle: which device (0 keyboard, 1 touch device) and the reply it reads back. */
 static struct { int used, device; uint8_t reply[REPORT]; } handles[MAX_HANDLES];
@@ -339,6 +340,10 @@ static int next_touch(int *x, int *y)
     int found = 0;
     if (!f)
         return 0;
+    if (strcmp(name, touch_name) != 0) {   /* a new file starts from its first line */
+        snprintf(touch_name, sizeof touch_name, "%s", name);
+        touch_offset = 0;
+    }
     if (fseek(f, touch_offset, SEEK_SET) == 0 && fgets(line, sizeof line, f) && strchr(line, '\n')) {
         touch_offset += (long)strlen(line);
         found = sscanf(line, "%d %d", x, y) == 2;
