@@ -104,7 +104,7 @@ namespace HIDSP15.Tests
                 CultureInfo saved = Thread.CurrentThread.CurrentCulture;
                 try
                 {
-                    foreach (string pair in new[] { "zh-CN 3", "zh-TW 2", "zh-HK 2", "nb-NO 16", "nn-NO 16", "ko-KR 5", "ar-SA 17", "sv-SE 1" })
+                    foreach (string pair in new[] { "zh-CN 3", "zh-TW 2", "zh-HK 2", "nb-NO 16", "nn-NO 16", "ko-KR 5", "ar-SA 17", "fi-FI 1" })
                     {
                         string[] parts = pair.Split(' ');
                         Thread.CurrentThread.CurrentCulture = new CultureInfo(parts[0]);
