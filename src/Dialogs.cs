@@ -89,6 +89,8 @@ namespace HIDSP15
             TopMost = true;
             target.SizeMode = PictureBoxSizeMode.AutoSize;
             Controls.Add(target);
+            // The screen covers everything, so Esc is the way out of an unfinished calibration.
+            KeyUp += (sender, e) => { if (e.KeyCode == Keys.Escape) Close(); };
         }
     }
 
