@@ -28,13 +28,33 @@ namespace HIDSP15.Tests
             get { return (ApplicationSettingsBase)typeof(MainForm).Assembly.GetType("HIDSP15.Properties.Settings").GetProperty("Default").GetValue(null); }
         }
 
+        /// <summary>
+        /// The file the settings are saved to. Mono's settings provider merges them with the config
+        /// of the entry assembly, which is here the test runner; it is pointed at the program's own
+        /// HIDSP15.exe.config, which it reads when the program is started.
+        /// </summary>
+        static readonly string UserConfig;
+
+        static App()
+        {
+            object provider = Settings.Providers["LocalFileSettingsProvider"];
+            object files = provider.GetType().GetField("impl", Members).GetValue(provider);
+            // Reading a setting makes the provider map its files.
+            Assert.NotNull(Settings["Sensitivity"]);
+            ExeConfigurationFileMap map = (ExeConfigurationFileMap)files.GetType().GetField("exeMapCurrent", Members).GetValue(files);
+            map.ExeConfigFilename = typeof(MainForm).Assembly.Location + ".config";
+            UserConfig = map.LocalUserConfigFilename;
+        }
+
         public App(string model = "0501", bool engineer = false, string corners = null, int language = 1)
         {
             Environment.SetEnvironmentVariable("HIDSP15_STUB_DEVICE", model);
             Environment.SetEnvironmentVariable("HIDSP15_STUB_CORNERS", corners);
             Environment.SetEnvironmentVariable("HIDSP15_STUB_TOUCH", Touch);
             Environment.SetEnvironmentVariable("HIDSP15_STUB_LOG", Log);
-            Settings.Reset();
+            // No saved settings, as at a first start.
+            File.Delete(UserConfig);
+            Settings.Reload();
             Settings["ActiveLanguage"] = language;
             Form = new MainForm();
             Set("displayuiflag", engineer);
