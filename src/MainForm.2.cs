@@ -132,6 +132,7 @@ namespace HIDSP15
                 gp.DrawLine(p, new Point(40 * lCounter, 30), new Point(40 * lCounter, Screen.PrimaryScreen.Bounds.Height - 30));
                 lCounter += 1;
             }
+            p.Dispose();
         }
         #endregion
 
@@ -334,8 +335,8 @@ namespace HIDSP15
                     }
                     Gaintable = Gaintable_r;
                 }
-                // Only K2V13 sets x1/y1. For every other type, each GainMaskBuffer point is reset
-                // to (0,0), and the bounds and slopes below are worked out from those points.
+                // Each GainMaskBuffer point is the corrected outline point: K2V13 corrects in a
+                // 10240x7680 space, other types in a 20480x7680 one, as in SetManualGainTable.
                 for (int i = 0; i < GainMaskBuffer.Length; i++)
                 {
                     float x1 = 0, y1 = 0;
@@ -346,6 +347,10 @@ namespace HIDSP15
                         // The outline is corrected in a 10240x7680 coordinate space. The negative
                         // threshold moves the points inward.
                         DistortionCorrection(10240, 7680, 0, 0, MaskBuffer[i].X, MaskBuffer[i].Y, -adjustThreshold, ref x1, ref y1);
+                    }
+                    else
+                    {
+                        DistortionCorrection(20480, 7680, 0, 0, MaskBuffer[i].X, MaskBuffer[i].Y, -adjustThreshold, ref x1, ref y1);
                     }
                     GainMaskBuffer[i].X = (int)x1; GainMaskBuffer[i].Y = (int)y1;
                 }
@@ -824,6 +829,7 @@ namespace HIDSP15
                     }
                 }
             }
+            ControlRegion.Dispose();
         }
 
         /// <summary>
@@ -919,7 +925,7 @@ namespace HIDSP15
         private void ThresholdtrackBar_Scroll(object sender, EventArgs e)
         {
             // The first scroll starts the delayed apply in timerSTriger_Tick. A scroll while that
-            // timer is pending turns it off, so the apply does not run on that tick.
+            // timer is pending starts its interval again, so the apply runs once, after the last.
             if (timerSTriger.Enabled == false)
             {
                 timerSTriger.Enabled = true;
@@ -927,7 +933,8 @@ namespace HIDSP15
             }
             else
             {
-                timerSTriger.Enabled = false;
+                timerSTriger.Stop();
+                timerSTriger.Start();
             }
         }
         // delay touch after mouse click

@@ -485,7 +485,8 @@ namespace HIDSP15
                     break;
                 }
             }
-            // The read loop below never exits once the device opens.
+            // The read loop below ends when a read fails, as when the device is unplugged, and
+            // the device is then closed.
             if (infos.Count > 0)
             {
                 /* Device found */
@@ -514,7 +515,12 @@ namespace HIDSP15
                                     }
                             }
                         }
+                        else
+                        {
+                            break;
+                        }
                     }
+                    Globaldev.Close();
                 }
             }
         }

@@ -130,6 +130,8 @@ namespace HIDSP15.Tests
         public void Dispose()
         {
             Thread reader = Get<Thread>("Read_Write_Thread");
+            // A read waits for the device's next report; unplugged, it returns.
+            Environment.SetEnvironmentVariable("HIDSP15_STUB_DEVICE", "none");
             reader.Abort();
             reader.Join();
             Form.Close();

@@ -231,6 +231,12 @@ namespace HIDSP15.Tests
                 File.AppendAllText(app.Touch, "100 200\n");
                 TextBox message = app.Get<TextBox>("textBoxMSG");
                 app.Pump(() => message.Text == "Touch >> X: 100 Y: 200");
+
+                // Unplugged: the read fails, and the reader thread closes the device and ends.
+                File.AppendAllText(app.Touch, "unplug\n");
+                Assert.True(app.Get<Thread>("Read_Write_Thread").Join(5000));
+                string handle = Regex.Match(app.LogText, @"ReadFile\((\w+)\) = 1").Groups[1].Value;
+                Assert.Contains("CloseHandle(" + handle + ") = 1", app.LogText);
             }
         }
     }

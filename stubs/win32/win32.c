@@ -6,10 +6,12 @@
  * libkernel32.so (links to one file, so they share one state).
  *
  * HIDSP15_STUB_DEVICE   model of the device: 0501 (SP15, default), 0404 (SP12) or none; read at
- *                       each enumeration. A HID keyboard of another vendor is always listed first.
+ *                       each enumeration and read. A HID keyboard of another vendor is always
+ *                       listed first.
  * HIDSP15_STUB_CORNERS  the screen corners the auto calibration finds, "x0 y0 x1 y1 x2 y2 x3 y3"
  *                       in camera space, clockwise from top-left; "none" makes it fail.
  * HIDSP15_STUB_TOUCH    a file of touches, one "x y" line each; lines added later are read too.
+ *                       A line "unplug" pulls the device out (HIDSP15_STUB_DEVICE becomes none).
  * HIDSP15_STUB_LOG      every call is appended to this file with its arguments.
  */
 #include <pthread.h>
@@ -346,23 +348,28 @@ static int next_touch(int *x, int *y)
     }
     if (fseek(f, touch_offset, SEEK_SET) == 0 && fgets(line, sizeof line, f) && strchr(line, '\n')) {
         touch_offset += (long)strlen(line);
+        if (strncmp(line, "unplug", 6) == 0)   /* the device is pulled out */
+            setenv("HIDSP15_STUB_DEVICE", "none", 1);
         found = sscanf(line, "%d %d", x, y) == 2;
     }
     fclose(f);
     return found;
 }
 
+/* Waits for the next touch, as a read of the device waits for its next report; fails at once
+ * when the handle is not the device's or the device is gone. */
 BOOL ReadFile(HANDLE h, void *buffer, DWORD length, DWORD *read, void *overlapped)
 {
     uint8_t *report = buffer;
-    int x = 0, y = 0, found = 0;
+    int x = 0, y = 0, found = 0, present = 1;
     *read = 0;
-    for (int wait = 0; !found && wait <= 10; wait++) {
+    while (!found && present) {
         pthread_mutex_lock(&lock);
         int i = handle_index(h);
-        found = i >= 0 && handles[i].device == 1 && model() && length >= REPORT && next_touch(&x, &y);
+        present = i >= 0 && handles[i].device == 1 && model() && length >= REPORT;
+        found = present && next_touch(&x, &y);
         pthread_mutex_unlock(&lock);
-        if (!found && wait < 10)
+        if (!found && present)
             usleep(10000);
     }
     if (!found)
