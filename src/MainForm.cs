@@ -15,6 +15,7 @@ using AForge.Video.DirectShow;
 using AForge.Imaging;
 using AForge.Imaging.Filters;
 using System.Resources;
+using ZendeLinLayerController;
 namespace HIDSP15
 {
     public partial class MainForm : Form
@@ -32,12 +33,12 @@ namespace HIDSP15
 			double y_s;
 			double x_qd;
 			double T_x;
-			double G_x;
+			double T_y;
 			double r_s;
-			double r_q;
+			double r_4;
 			double r_6;
-			double r5;
-			double r4;
+			double r_8;
+			double r_10;
 			double f_sum = f32_PF;
 			double f32_ADJUST_X_AFF = f32_ADJUST_X ;
 			double f32_ADJUST_Y_AFF = f32_ADJUST_Y ;
@@ -49,8 +50,8 @@ namespace HIDSP15
 			double PD = f32_PD;
 			double PE = f32_PE;
 
-            x_s = (double)row_x;
-            y_s = (double)row_y;
+            x_s = row_x;
+            y_s = row_y;
 
 			x_s += f32_ADJUST_X_AFF;
 			y_s += f32_ADJUST_Y_AFF;
@@ -75,41 +76,40 @@ namespace HIDSP15
 			// x_qd is the share of the squared radius that lies along x. For example, x = 3 and y
 			// = 4 give x_s = 9, r_s = 25 and x_qd = 0.36.
 			x_qd = x_s / r_s;
-			// The names do not match the powers they hold: r_q is r^4, r_6 is r^6, r5 is r^8 and
-			// r4 is r^10, all in terms of the normalised radius r.
-			r_q = r_s * r_s;
-			r_6 = r_q * r_s;
-			r5 =  r_q * r_q;
-			r4 =  r_q * r_6;
+			// Each r_n holds the normalised radius r to the power n.
+			r_4 = r_s * r_s;
+			r_6 = r_4 * r_s;
+			r_8 =  r_4 * r_4;
+			r_10 =  r_4 * r_6;
 
 			// The terms form f32_PF + PE*r^2 + PD*r^4 + PC*r^6 + PB*r^8 + PA*r^10. Each
 			// coefficient must match the power it is paired with here.
-			f_sum += (PA * r4) + (PB * r5) + (PC * r_6) + (PD * r_q) + (PE * r_s);
+			f_sum += (PA * r_10) + (PB * r_8) + (PC * r_6) + (PD * r_4) + (PE * r_s);
 
 			// Multiplying by r^2 makes f_sum the corrected squared radius. It is then split
 			// between the axes in the same proportion as the input point.
 			f_sum *= r_s;
 			T_x = x_qd * f_sum;
-			// G_x holds the y share of the corrected squared radius, because the two shares add up
+			// T_y holds the y share of the corrected squared radius, because the two shares add up
 			// to f_sum.
-			G_x = f_sum - T_x;
+			T_y = f_sum - T_x;
 
 			// If the polynomial makes f_sum negative, both square roots return NaN.
 			T_x = Math.Sqrt(T_x);
-			G_x = Math.Sqrt(G_x);
+			T_y = Math.Sqrt(T_y);
 			// Undoes the f32_NORM_LENS scaling, so the two factors are expected to be reciprocals
 			// of each other.
 			T_x *= f32_INV_NORM_LENS;
-			G_x *= f32_INV_NORM_LENS;
+			T_y *= f32_INV_NORM_LENS;
 
 			if (neg_x)
 				f32_OPT_AXIS_X -= T_x;
 			else
 				f32_OPT_AXIS_X += T_x;
 			if (neg_y)
-				f32_OPT_AXIS_Y -= G_x;
+				f32_OPT_AXIS_Y -= T_y;
 			else
-				f32_OPT_AXIS_Y += G_x;
+				f32_OPT_AXIS_Y += T_y;
 
 			// Casting to int truncates toward zero and drops the fractional part.
 			cal_x = (int)f32_OPT_AXIS_X;
@@ -184,20 +184,19 @@ namespace HIDSP15
             dstY = new float[30];
             AutoPoints = new Point[26];
 
-            // CP_NOCLOSE_BUTTON is used here as the bitmap height.
-            ResearchPIC = new Bitmap(1280, CP_NOCLOSE_BUTTON, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
-            ResearchPICGain = new Bitmap(1280, CP_NOCLOSE_BUTTON, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
-            _UVCnoPointBmp = new Bitmap(1280, CP_NOCLOSE_BUTTON, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
-            _UVCPointBmp = new Bitmap(1280, CP_NOCLOSE_BUTTON, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
-            _UVCPointBmpTemp1 = new Bitmap(1280, CP_NOCLOSE_BUTTON, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
-            _UVCPointBmpTemp2 = new Bitmap(1280, CP_NOCLOSE_BUTTON, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
-            _UVCPointBmpTemp3 = new Bitmap(1280, CP_NOCLOSE_BUTTON, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
-            _UVCPointBmpTemp4 = new Bitmap(1280, CP_NOCLOSE_BUTTON, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
-            _UVCPointBmpTemp5 = new Bitmap(1280, CP_NOCLOSE_BUTTON, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
-            _UVCPointBmpTempFinal = new Bitmap(1280, CP_NOCLOSE_BUTTON, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
-            _UVCPointBmp2 = new Bitmap(1280, CP_NOCLOSE_BUTTON, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
-            _UVCPointBmp3 = new Bitmap(1280, CP_NOCLOSE_BUTTON, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
-            _UVCWhiteBmp = new Bitmap(1280, CP_NOCLOSE_BUTTON, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+            ResearchPIC = new Bitmap(1280, 512, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+            ResearchPICGain = new Bitmap(1280, 512, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+            _UVCnoPointBmp = new Bitmap(1280, 512, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+            _UVCPointBmp = new Bitmap(1280, 512, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+            _UVCPointBmpTemp1 = new Bitmap(1280, 512, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+            _UVCPointBmpTemp2 = new Bitmap(1280, 512, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+            _UVCPointBmpTemp3 = new Bitmap(1280, 512, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+            _UVCPointBmpTemp4 = new Bitmap(1280, 512, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+            _UVCPointBmpTemp5 = new Bitmap(1280, 512, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+            _UVCPointBmpTempFinal = new Bitmap(1280, 512, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+            _UVCPointBmp2 = new Bitmap(1280, 512, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+            _UVCPointBmp3 = new Bitmap(1280, 512, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+            _UVCWhiteBmp = new Bitmap(1280, 512, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
 
             NewRegionGain = new byte[64, 128];  // Createing upgrad for tablet 
             MyDocumentsfildir = "";     //20150520
@@ -320,8 +319,6 @@ namespace HIDSP15
         /// </summary>
         private void adjustCulture()
         {
-            // ResourceFileName is not read anywhere in this method.
-            string ResourceFileName = "SPdriver.Res.LangStr." + System.Globalization.CultureInfo.CurrentCulture.Name;
             // Substring(0, 2) throws on a culture name shorter than two characters, such as the
             // invariant culture's empty name.
             string culture = System.Globalization.CultureInfo.CurrentCulture.Name.Substring(0, 2);
@@ -394,8 +391,7 @@ namespace HIDSP15
         private void Form1_Load(object sender, System.EventArgs e)
         {
             /*20160104 Grab SP15 Device*/
-            string show_RTL = CheckAspectRatio();
-            label17.Text = show_RTL;
+            label17.Text = CheckAspectRatio();
             label18.Text = Screen.PrimaryScreen.Bounds.Width + "x" + Screen.PrimaryScreen.Bounds.Height;
             this.Text = ModelName;
 			MyDocumentsfildir = System.Environment.GetFolderPath(Environment.SpecialFolder.Personal);			
@@ -585,11 +581,9 @@ namespace HIDSP15
         }
         private void LoadMLanguageUI(int langsindex)
         {
-            // This local hides the field of the same name. The switch overwrites it in every case,
+            // This local hides the field of the same name. The switch sets it in every case,
             // including the default.
-            string detectlanguage = "HIDSP15.Res.LangStr." + System.Globalization.CultureInfo.CurrentCulture.Name;
-
-            string MyDocumentsdir = System.Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+            string detectlanguage;
             // The switch reads the Language field, not the langsindex parameter.
             switch (Language)
             {
@@ -716,7 +710,7 @@ namespace HIDSP15
 
             // Language 5 (Korean) uses defaultKOLangFont at 11 points. Every other language uses
             // defaultLangFont at 10 points.
-            if (Language != 5)       //20150622
+            if (Language != (int)LanguageFont.KOREANA)       //20150622
             {
                 labelTouchMode.Font = new Font(defaultLangFont, 10);
                 labelLaserTouch.Font = new Font(defaultLangFont, 10);
