@@ -322,18 +322,15 @@ namespace HIDSP15
 			string chipname = null;			
 			string[] tarray; 
 			
-			ManagementObjectSearcher mc1;
-			ManagementObjectSearcher splashScreenManagementObjectSearcher;
 
             // LIKE with % matches any PnP entity whose caption contains "Chipset". This returns
             // null when none does.
-            mc1 = new ManagementObjectSearcher("root\\CIMV2", "SELECT caption FROM win32_pnpentity where caption like '%Chipset%'");
-			splashScreenManagementObjectSearcher = mc1;
-			foreach (ManagementObject splashScreenManagementObject in splashScreenManagementObjectSearcher.Get())
+            ManagementObjectSearcher searcher = new ManagementObjectSearcher("root\\CIMV2", "SELECT caption FROM win32_pnpentity where caption like '%Chipset%'");
+			foreach (ManagementObject entity in searcher.Get())
 			{
 					// Only the first match is used, cut at its first '-'. Text before the dash
 					// keeps any trailing space.
-					tarray = ((string)splashScreenManagementObject["caption"]).Split('-');					
+					tarray = ((string)entity["caption"]).Split('-');					
 					chipname = tarray[0];										
 						break;		   	
 						
@@ -344,7 +341,6 @@ namespace HIDSP15
 		public string GetCPUName()
         {
             string cpuInfo = string.Empty;
-            string temp=string.Empty;
 
 
             // Only the first processor's Name is returned. The result is an empty string when no
@@ -380,28 +376,21 @@ namespace HIDSP15
 		}
         private string DetectIf64bit()
         {
-            string OsArchitecture = default(string);
-
-            ConnectionOptions oConn = default(ConnectionOptions);
-
-            ManagementScope oMs = default(ManagementScope);
-            ObjectQuery oQuery = default(ObjectQuery);
-
-            oConn = new ConnectionOptions();
+            ConnectionOptions oConn = new ConnectionOptions();
             oConn.Username = "";
             oConn.Password = "";
             oConn.Authentication = AuthenticationLevel.Default;
 
-            oMs = new ManagementScope();
+            ManagementScope oMs = new ManagementScope();
             oMs.Path = new ManagementPath(@"\\.\root\cimv2");
             oMs.Connect();
 
             // Win32_Processor.AddressWidth reflects the running OS word size, so "64" means a
             // 64-bit OS even on a 64-bit CPU. The default "32 bits" stands when no processor
             // reports 64.
-            oQuery = new ObjectQuery("SELECT * FROM Win32_Processor");
+            ObjectQuery oQuery = new ObjectQuery("SELECT * FROM Win32_Processor");
             ManagementObjectSearcher oSearcher = new ManagementObjectSearcher(oMs, oQuery);
-            OsArchitecture = "32 bits";
+            string OsArchitecture = "32 bits";
 
             foreach (ManagementObject oRes in oSearcher.Get())
             {
@@ -467,21 +456,20 @@ namespace HIDSP15
         private void ReadDataThread()
         {
             byte[] pRead = new byte[65];
-            List<HIDInfo> infos;
-            infos = HIDBrowse.Browse();
+            List<HIDInfo> infos = HIDBrowse.Browse();
 
-            // x counts up through the list and steps back once on a match, so it ends as the index
-            // of the first path containing USBDevicePID. If nothing matches, f stays false and no
-            // device is opened.
-            int x = 0;
-            bool f = false;
+            // index counts up through the list and steps back once on a match, so it ends as the
+            // index of the first path containing USBDevicePID. If nothing matches, found stays
+            // false and no device is opened.
+            int index = 0;
+            bool found = false;
             foreach (HIDInfo info in infos)
             {
-                x++;
+                index++;
                 if (info.Path.Contains(USBDevicePID))
                 {
-                    x--;
-                    f = true;
+                    index--;
+                    found = true;
                     break;
                 }
             }
@@ -490,7 +478,7 @@ namespace HIDSP15
             if (infos.Count > 0)
             {
                 /* Device found */
-                if (f && Globaldev.Open(infos[x]))
+                if (found && Globaldev.Open(infos[index]))
                 {
                     b_IsDeviceOn = true;
 
@@ -527,7 +515,6 @@ namespace HIDSP15
 
         public string GetFWVersion()
         {
-            string strRet = "";
             string strCut = "";
             string strM = "";
             string strF = "";
@@ -560,7 +547,7 @@ namespace HIDSP15
 
             strM = CmdResult[8].ToString() + "." + CmdResult[7].ToString() + "." + CmdResult[6].ToString() + "." + CmdResult[5].ToString();  //Build Version
 
-            strF = CmdResult[10].ToString() + "." + String.Format("{0:00}", (int)CmdResult[9]);  //Final Version 
+            strF = CmdResult[10].ToString() + "." + String.Format("{0:00}", CmdResult[9]);  //Final Version 
 
 
             strConfig = "";
@@ -570,15 +557,13 @@ namespace HIDSP15
             
 
             textBoxMSG.Text = "Get FW Version >> " + strCut;
-            strRet = strCut;
             thread.Abort();
-            return strRet;           // return version
+            return strCut;           // return version
 
         }
         
         public string GetFWVersionENG()
         {
-            string strRet = "";
             string strCut = "";
             string strM = "";
             string strF = "";
@@ -610,7 +595,7 @@ namespace HIDSP15
 
             strM = CmdResult[8].ToString() + "." + CmdResult[7].ToString() + "." + CmdResult[6].ToString() + "." + CmdResult[5].ToString();  //Build Version
 
-            strF = CmdResult[10].ToString() + "." + String.Format("{0:00}", (int)CmdResult[9]);  //Final Version 
+            strF = CmdResult[10].ToString() + "." + String.Format("{0:00}", CmdResult[9]);  //Final Version 
 
 
             strConfig = "";
@@ -618,9 +603,8 @@ namespace HIDSP15
 
 
             textBoxMSG.Text = "Get FW Version >> " + strCut;
-            strRet = strCut;
             thread.Abort();
-            return strRet;           // return version
+            return strCut;           // return version
 
         }
 	}
