@@ -389,8 +389,8 @@ namespace HIDSP15
                 // 8192 blocks of 8x8 pixels, 128 per row, make 64 rows. That covers 1024x512 grid
                 // units.
                 int c_num_size = 8, r_num_size = 8, blockCount = 8192;
-                int Diff_X2 = 0, Diff_Y2 = 0, Diff_X = 0, Diff_Y = 0;
-                int tmpx = 0, tmpy = 0, valid = 0;
+                int blockTop = 0, blockLeft = 0, Diff_X = 0, Diff_Y = 0;
+                int blockColumn = 0, bandLeft = 0, valid = 0;
                 int pixelY = 0, pixelX = 0;
                 for (int i = 0; i < blockCount; i++)
                 {
@@ -398,11 +398,8 @@ namespace HIDSP15
                     {
                         for (pixelX = 0; pixelX < c_num_size; pixelX++)
                         {
-                            // Diff_X2 holds the row (Y) origin of the current block, and Diff_Y2
-                            // holds the column (X) origin. The names are swapped compared with the
-                            // axes.
-                            int pointY = Diff_X2 + pixelY;
-                            int pointX = Diff_Y2 + pixelX;
+                            int pointY = blockTop + pixelY;
+                            int pointX = blockLeft + pixelX;
                             // Edge lines are found at this pixel, in grid units: yt/yu are the top
                             // edges, xl/xu the left and right edges, xd/xik the lower side edges,
                             // and yd/yk the bottom edges.
@@ -426,7 +423,7 @@ namespace HIDSP15
 
                             // A block counts as valid if any of its 64 pixels falls inside one of
                             // the four quadrants of the outline. The last matching pixel sets the
-                            // band width (Diff_X), the left start (tmpy) and the height (Diff_Y).
+                            // band width (Diff_X), the left start (bandLeft) and the height (Diff_Y).
                             if (pointY >= offset_top && pointY <= offset_bot && pointX >= offset_left && pointX <= offset_right)
                             {
                                 if (pointY >= yt && pointX <= GainMaskBuffer[1].X / 16
@@ -434,7 +431,7 @@ namespace HIDSP15
                                 {
                                     valid = 1;
                                     Diff_X = xu - xl;
-                                    tmpy = xl;
+                                    bandLeft = xl;
                                     Diff_Y = yd - offset_top;
                                 }
                                 else if (pointY >= yu && pointX >= GainMaskBuffer[1].X / 16
@@ -442,7 +439,7 @@ namespace HIDSP15
                                 {
                                     valid = 1;
                                     Diff_X = xu - xl;
-                                    tmpy = xl;
+                                    bandLeft = xl;
                                     Diff_Y = yk - offset_top;
                                 }
                                 else if ((pointY >= GainMaskBuffer[7].Y / 16 || pointY >= GainMaskBuffer[3].Y / 16)
@@ -450,7 +447,7 @@ namespace HIDSP15
                                 {
                                     valid = 1;
                                     Diff_X = xik - xd;
-                                    tmpy = xd;
+                                    bandLeft = xd;
                                     Diff_Y = yd - offset_top;
                                 }
                                 else if ((pointY >= GainMaskBuffer[7].Y / 16 || pointY >= GainMaskBuffer[3].Y / 16)
@@ -458,7 +455,7 @@ namespace HIDSP15
                                 {
                                     valid = 1;
                                     Diff_X = xik - xd;
-                                    tmpy = xd;
+                                    bandLeft = xd;
                                     Diff_Y = yk - offset_top;
                                 }
                             }
@@ -469,8 +466,8 @@ namespace HIDSP15
                     CropPoint = new Point(Diff_X, Diff_Y);
                     // After the pixel loops, pixelX and pixelY both equal 8, so this position is
                     // one pixel past the bottom-right corner of the block.
-                    int lastY = Diff_X2 + pixelY;
-                    int lastX = Diff_Y2 + pixelX;
+                    int lastY = blockTop + pixelY;
+                    int lastX = blockLeft + pixelX;
                     if (valid == 0)
                     {
                         DataArray[i] = 0;
@@ -479,7 +476,7 @@ namespace HIDSP15
                     {
                         // Column boundaries, in quarters of the band width. For example, with a
                         // width of 400 (quarter 100), the columns split at 50, 125, 200, 275, 350
-                        // and 400 from tmpy.
+                        // and 400 from bandLeft.
                         float[] div_each = new float[6] { 0.5F, 1.25F, 2F, 2.75F, 3.5F, 4 };
                         // Integer division, so widths and heights below 4 give a quarter of 0.
                         // Every boundary then falls at the start, and most blocks land in the
@@ -489,27 +486,27 @@ namespace HIDSP15
 
                         if (lastY <= offset_top + perRating_Y * div_each_line[0])
                         {
-                            if (lastX <= tmpy + perRating_X * div_each[0])
+                            if (lastX <= bandLeft + perRating_X * div_each[0])
                             {
                                 DataArray[i] = Gaintable[0];
                             }
-                            else if (lastX > tmpy + perRating_X * div_each[0] && lastX <= tmpy + perRating_X * div_each[1])
+                            else if (lastX > bandLeft + perRating_X * div_each[0] && lastX <= bandLeft + perRating_X * div_each[1])
                             {
                                 DataArray[i] = Gaintable[1];
                             }
-                            else if (lastX > tmpy + perRating_X * div_each[1] && lastX <= tmpy + perRating_X * div_each[2])
+                            else if (lastX > bandLeft + perRating_X * div_each[1] && lastX <= bandLeft + perRating_X * div_each[2])
                             {
                                 DataArray[i] = Gaintable[2];
                             }
-                            else if (lastX > tmpy + perRating_X * div_each[2] && lastX <= tmpy + perRating_X * div_each[3])
+                            else if (lastX > bandLeft + perRating_X * div_each[2] && lastX <= bandLeft + perRating_X * div_each[3])
                             {
                                 DataArray[i] = Gaintable[3];
                             }
-                            else if (lastX > tmpy + perRating_X * div_each[3] && lastX <= tmpy + perRating_X * div_each[4])
+                            else if (lastX > bandLeft + perRating_X * div_each[3] && lastX <= bandLeft + perRating_X * div_each[4])
                             {
                                 DataArray[i] = Gaintable[4];
                             }
-                            else if (lastX > tmpy + perRating_X * div_each[4] && lastX <= tmpy + perRating_X * div_each[5])
+                            else if (lastX > bandLeft + perRating_X * div_each[4] && lastX <= bandLeft + perRating_X * div_each[5])
                             {
                                 DataArray[i] = Gaintable[5];
                             }
@@ -520,27 +517,27 @@ namespace HIDSP15
                         }
                         else if (lastY > offset_top + perRating_Y * div_each_line[0] && lastY <= offset_top + perRating_Y * div_each_line[1])
                         {
-                            if (lastX <= tmpy + perRating_X * div_each[0])
+                            if (lastX <= bandLeft + perRating_X * div_each[0])
                             {
                                 DataArray[i] = Gaintable[6];
                             }
-                            else if (lastX > tmpy + perRating_X * div_each[0] && lastX <= tmpy + perRating_X * div_each[1])
+                            else if (lastX > bandLeft + perRating_X * div_each[0] && lastX <= bandLeft + perRating_X * div_each[1])
                             {
                                 DataArray[i] = Gaintable[7];
                             }
-                            else if (lastX > tmpy + perRating_X * div_each[1] && lastX <= tmpy + perRating_X * div_each[2])
+                            else if (lastX > bandLeft + perRating_X * div_each[1] && lastX <= bandLeft + perRating_X * div_each[2])
                             {
                                 DataArray[i] = Gaintable[8];
                             }
-                            else if (lastX > tmpy + perRating_X * div_each[2] && lastX <= tmpy + perRating_X * div_each[3])
+                            else if (lastX > bandLeft + perRating_X * div_each[2] && lastX <= bandLeft + perRating_X * div_each[3])
                             {
                                 DataArray[i] = Gaintable[9];
                             }
-                            else if (lastX > tmpy + perRating_X * div_each[3] && lastX <= tmpy + perRating_X * div_each[4])
+                            else if (lastX > bandLeft + perRating_X * div_each[3] && lastX <= bandLeft + perRating_X * div_each[4])
                             {
                                 DataArray[i] = Gaintable[10];
                             }
-                            else if (lastX > tmpy + perRating_X * div_each[4] && lastX <= tmpy + perRating_X * div_each[5])
+                            else if (lastX > bandLeft + perRating_X * div_each[4] && lastX <= bandLeft + perRating_X * div_each[5])
                             {
                                 DataArray[i] = Gaintable[11];
                             }
@@ -551,27 +548,27 @@ namespace HIDSP15
                         }
                         else if (lastY > offset_top + perRating_Y * div_each_line[1] && lastY <= offset_top + perRating_Y * div_each_line[2])
                         {
-                            if (lastX <= tmpy + perRating_X * div_each[0])
+                            if (lastX <= bandLeft + perRating_X * div_each[0])
                             {
                                 DataArray[i] = Gaintable[12];
                             }
-                            else if (lastX > tmpy + perRating_X * div_each[0] && lastX <= tmpy + perRating_X * div_each[1])
+                            else if (lastX > bandLeft + perRating_X * div_each[0] && lastX <= bandLeft + perRating_X * div_each[1])
                             {
                                 DataArray[i] = Gaintable[13];
                             }
-                            else if (lastX > tmpy + perRating_X * div_each[1] && lastX <= tmpy + perRating_X * div_each[2])
+                            else if (lastX > bandLeft + perRating_X * div_each[1] && lastX <= bandLeft + perRating_X * div_each[2])
                             {
                                 DataArray[i] = Gaintable[14];
                             }
-                            else if (lastX > tmpy + perRating_X * div_each[2] && lastX <= tmpy + perRating_X * div_each[3])
+                            else if (lastX > bandLeft + perRating_X * div_each[2] && lastX <= bandLeft + perRating_X * div_each[3])
                             {
                                 DataArray[i] = Gaintable[15];
                             }
-                            else if (lastX > tmpy + perRating_X * div_each[3] && lastX <= tmpy + perRating_X * div_each[4])
+                            else if (lastX > bandLeft + perRating_X * div_each[3] && lastX <= bandLeft + perRating_X * div_each[4])
                             {
                                 DataArray[i] = Gaintable[16];
                             }
-                            else if (lastX > tmpy + perRating_X * div_each[4] && lastX <= tmpy + perRating_X * div_each[5])
+                            else if (lastX > bandLeft + perRating_X * div_each[4] && lastX <= bandLeft + perRating_X * div_each[5])
                             {
                                 DataArray[i] = Gaintable[17];
                             }
@@ -582,27 +579,27 @@ namespace HIDSP15
                         }
                         else if (lastY > offset_top + perRating_Y * div_each_line[2] && lastY <= (offset_top + perRating_Y * div_each_line[3]))
                         {
-                            if (lastX <= tmpy + perRating_X * div_each[0])
+                            if (lastX <= bandLeft + perRating_X * div_each[0])
                             {
                                 DataArray[i] = Gaintable[18];
                             }
-                            else if (lastX > tmpy + perRating_X * div_each[0] && lastX <= tmpy + perRating_X * div_each[1])
+                            else if (lastX > bandLeft + perRating_X * div_each[0] && lastX <= bandLeft + perRating_X * div_each[1])
                             {
                                 DataArray[i] = Gaintable[19];
                             }
-                            else if (lastX > tmpy + perRating_X * div_each[1] && lastX <= tmpy + perRating_X * div_each[2])
+                            else if (lastX > bandLeft + perRating_X * div_each[1] && lastX <= bandLeft + perRating_X * div_each[2])
                             {
                                 DataArray[i] = Gaintable[20];
                             }
-                            else if (lastX > tmpy + perRating_X * div_each[2] && lastX <= tmpy + perRating_X * div_each[3])
+                            else if (lastX > bandLeft + perRating_X * div_each[2] && lastX <= bandLeft + perRating_X * div_each[3])
                             {
                                 DataArray[i] = Gaintable[21];
                             }
-                            else if (lastX > tmpy + perRating_X * div_each[3] && lastX <= tmpy + perRating_X * div_each[4])
+                            else if (lastX > bandLeft + perRating_X * div_each[3] && lastX <= bandLeft + perRating_X * div_each[4])
                             {
                                 DataArray[i] = Gaintable[22];
                             }
-                            else if (lastX > tmpy + perRating_X * div_each[4] && lastX <= tmpy + perRating_X * div_each[5])
+                            else if (lastX > bandLeft + perRating_X * div_each[4] && lastX <= bandLeft + perRating_X * div_each[5])
                             {
                                 DataArray[i] = Gaintable[23];
                             }
@@ -619,16 +616,16 @@ namespace HIDSP15
 
                     // Moves to the next block column. After 128 blocks, the column goes back to 0
                     // and the row moves down 8.
-                    Diff_Y2 += c_num_size;
+                    blockLeft += c_num_size;
                     // valid has to be cleared for each block. Otherwise one hit would mark every
                     // later block as valid.
                     valid = 0;
-                    tmpx++;
-                    if (tmpx >= 128)
+                    blockColumn++;
+                    if (blockColumn >= 128)
                     {
-                        tmpx = 0;
-                        Diff_Y2 = 0;
-                        Diff_X2 += r_num_size;
+                        blockColumn = 0;
+                        blockLeft = 0;
+                        blockTop += r_num_size;
                     }
                 }
             }
