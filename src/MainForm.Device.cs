@@ -431,7 +431,7 @@ namespace HIDSP15
 
         private void toolStripMenuItemExit_Click(object sender, EventArgs e)
         {
-            // The reader thread never returns, so Main ends the process once the loop is left.
+            // The reader thread waits on the device, so Main ends the process once the loop is left.
             Application.Exit();
         }
 

@@ -16,7 +16,7 @@ namespace HIDSP15
             MainForm form = new MainForm();
             form.displayuiflag = Array.IndexOf(args, "-engineer") >= 0;
             Application.Run(form);
-            // The reader thread never returns: the process ends here.
+            // The reader thread waits on the device while it is plugged in: the process ends here.
             Environment.Exit(0);
         }
     }
