@@ -8,7 +8,7 @@ using Xunit;
 namespace HIDSP15.Tests
 {
     /// <summary>
-    /// The rules the jobs rest on, called on a started MainForm.
+    /// The rules the features rest on, called on a started MainForm.
     /// </summary>
     public class RuleTests
     {

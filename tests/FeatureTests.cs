@@ -9,9 +9,9 @@ using Xunit;
 namespace HIDSP15.Tests
 {
     /// <summary>
-    /// One test a job, each through MainForm on the stand-in device.
+    /// One test a feature of the program, each through MainForm on the stand-in device.
     /// </summary>
-    public class JobTests
+    public class FeatureTests
     {
         static int Count(string text, string pattern)
         {
