@@ -14,6 +14,8 @@
  *                       A line "unplug" pulls the device out (HIDSP15_STUB_DEVICE becomes none).
  * HIDSP15_STUB_LOG      every call is appended to this file with its arguments.
  */
+#define _GNU_SOURCE
+#include <dlfcn.h>
 #include <pthread.h>
 #include <stdarg.h>
 #include <stdint.h>
@@ -357,13 +359,18 @@ static int next_touch(int *x, int *y)
 }
 
 /* Waits for the next touch, as a read of the device waits for its next report; fails at once
- * when the handle is not the device's or the device is gone. */
+ * when the handle is not the device's or the device is gone. It also gives up when Mono shuts
+ * down: Mono's Environment.Exit waits for every thread in a native call to return, while Windows
+ * ends the process whatever a thread waits on. */
 BOOL ReadFile(HANDLE h, void *buffer, DWORD length, DWORD *read, void *overlapped)
 {
     uint8_t *report = buffer;
     int x = 0, y = 0, found = 0, present = 1;
+    static int (*shutting_down)(void);
+    if (!shutting_down)
+        shutting_down = (int (*)(void))dlsym(RTLD_DEFAULT, "mono_runtime_is_shutting_down");
     *read = 0;
-    while (!found && present) {
+    while (!found && present && !(shutting_down && shutting_down())) {
         pthread_mutex_lock(&lock);
         int i = handle_index(h);
         present = i >= 0 && handles[i].device == 1 && model() && length >= REPORT;
